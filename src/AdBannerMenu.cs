@@ -1,6 +1,5 @@
 using GoogleMobileAds.Api;
 using System;
-using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 /// <summary>

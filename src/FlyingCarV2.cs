@@ -187,6 +187,7 @@ public class FlyingCarV2 : MonoBehaviour
 
     void Start ()
     {
+        bonusMoney = 0;
         audioManager = AudioManager.instance;
         // A missing AudioManager is only logged; every later PlaySound or StopSound call would
         // then throw.
@@ -695,15 +696,16 @@ public class FlyingCarV2 : MonoBehaviour
                 KMnewRecordText.text = passedDistance.ToString("F3") + "KM";
             }
 
-            // The saved amount is distance × 100 × multiplier, truncated, plus bonus, e.g. 1.234
-            // km as a record gives 246 + bonus.
-            PlayerPrefs.SetInt("money", PlayerPrefs.GetInt("money") + (int)(passedDistance * 100 * recordMult) + bonusMoney);
+            int moneyEarned = (int)((passedDistance * 100 * recordMult) * (averageSpeed / maxSpeed) + bonusMoney);
+            // The saved amount is distance × 100 × multiplier × speed multiplier plus bonus,
+            // truncated, the amount shown, e.g. 1.234 km as a record at x0.5 gives 123 + bonus.
+            PlayerPrefs.SetInt("money", PlayerPrefs.GetInt("money") + moneyEarned);
 
             UIdistanceText.text = passedDistance.ToString("F3") + " KM";
             averageSpeedText.text = averageSpeed.ToString("F0") + " KM/H";
             // Average over the level's top speed, e.g. 120 / 200 shows "x0.6".
             speedMultText.text = "x" + (averageSpeed / maxSpeed).ToString("F1");
-            distanceMoneyEarnedText.text = "$" + ((passedDistance * 100 * recordMult) * (averageSpeed / maxSpeed) + bonusMoney).ToString("F0");
+            distanceMoneyEarnedText.text = "$" + moneyEarned;
             bonusMoneyEarnedText.text = "$" + bonusMoney.ToString();
         }
 

@@ -68,7 +68,7 @@ public class GameplayMusicController : MonoBehaviour
             tt -= Time.deltaTime;
             var keys = new Keyframe[2];
             keys[0] = new Keyframe(0, 0);
-            keys[1] = new Keyframe(1, PlayerPrefs.GetFloat("musicVolume"));
+            keys[1] = new Keyframe(1, PlayerPrefs.GetFloat("musicVolume", 0.5f));
             curve = new AnimationCurve(keys);
             float c = curve.Evaluate(tt);
             track.volume = c;
