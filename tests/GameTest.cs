@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using GoogleMobileAds.Api;
 using UnityEngine;
 using UnityEngine.UI;
@@ -72,4 +73,7 @@ public abstract class GameTest
     protected static string Scene() { return UnityEngine.SceneManagement.SceneManager.GetActiveScene().name; }
 
     protected string Printed() { return output.ToString(); }
+
+    // How many times the line was printed, whole.
+    protected int Count(string line) { return Regex.Matches(Printed(), "^" + Regex.Escape(line) + "\r?$", RegexOptions.Multiline).Count; }
 }

@@ -1,0 +1,66 @@
+using System.Linq;
+using GoogleMobileAds.Api;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Ads (J14) and named sounds (J15).</summary>
+public class AdsSoundTests : GameTest
+{
+    static void Shown(string scene, bool menu, bool garage, bool inGame)
+    {
+        Load(scene);
+        Wait(0.2f);
+        Assert.Equal(menu, AdBannerMenu.instance.bannerView.IsShown);
+        Assert.Equal(garage, AdBannerGarage.instance.bannerView.IsShown);
+        Assert.Equal(inGame, AdBannerInGame.instance.bannerView.IsShown);
+    }
+
+    [Fact]
+    public void J14_BannerPerScene()
+    {
+        Shown("MainMenu", true, false, false);
+        Shown("Garage", false, true, false);
+        Shown("Level1", false, false, true);
+        Shown("LevelSelect", true, false, false);
+        Shown("Tutorial", false, false, true);
+    }
+
+    [Fact]
+    public void J14_FailedLoadRetries_ClosedAdReloads()
+    {
+        BannerView.failNextLoad = true;
+        Load("MainMenu");
+        Wait(0.2f);
+        Assert.True(AdBannerMenu.instance.bannerView.IsLoaded);
+        Assert.True(AdBannerGarage.instance.bannerView.IsLoaded);
+        Assert.True(AdBannerInGame.instance.bannerView.IsLoaded);
+        AdBannerGarage.instance.bannerView.Close();
+        Assert.True(AdBannerGarage.instance.bannerView.IsLoaded);
+    }
+
+    [Fact]
+    public void J15_PlayStopSounds()
+    {
+        Load("MainMenu");
+        Wait(0.1f);
+        AudioSource click = Find("Sound_0_click").GetComponent<AudioSource>();
+        AudioManager.instance.PlaySound("click");
+        Assert.Contains("sound: click", Printed());
+        Assert.True(click.isPlaying);
+        Assert.Equal(1f, click.volume);
+        AudioManager.instance.StopSound("click");
+        Assert.False(click.isPlaying);
+
+        PlayerPrefs.SetFloat("sfxVolume", 0.3f);
+        float[] pitches = Enumerable.Range(0, 200).Select(i => { AudioManager.instance.PlaySound("click"); return click.pitch; }).ToArray();
+        Assert.Equal(0.3f, click.volume);
+        Assert.InRange(pitches.Min(), 0.9499f, 0.96f);
+        Assert.InRange(pitches.Max(), 1.04f, 1.0501f);
+
+        string before = Printed();
+        AudioManager.instance.PlaySound("nope");
+        AudioManager.instance.StopSound("nope");
+        Assert.Equal(before, Printed());
+        Assert.True(click.isPlaying);
+    }
+}
