@@ -51,7 +51,6 @@ namespace GoogleMobileAds.Api
 
         public void Show() { IsShown = true; }
         public void Hide() { IsShown = false; }
-        public void Destroy() { IsShown = IsLoaded = false; }
 
         // Called only by a test: the user closed the ad.
         public void Close()
@@ -65,14 +64,11 @@ namespace GoogleMobileAds.Api
     {
         bool loaded;
 
-        public event EventHandler<EventArgs> OnAdLoaded;
-
         public InterstitialAd(string adUnitId) { }
 
         public void LoadAd(AdRequest request)
         {
             loaded = true;
-            OnAdLoaded?.Invoke(this, EventArgs.Empty);
         }
 
         public bool IsLoaded() { return loaded; }
@@ -81,7 +77,5 @@ namespace GoogleMobileAds.Api
         {
             if (loaded) Console.WriteLine("ad: interstitial");
         }
-
-        public void Destroy() { loaded = false; }
     }
 }

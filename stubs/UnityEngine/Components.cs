@@ -40,7 +40,6 @@ namespace UnityEngine
         bool playing;
         public bool isPlaying { get { return playing; } }
         public void Play() { playing = true; }
-        public void Stop() { playing = false; }
     }
 
     public class Material : Object
@@ -86,7 +85,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction> listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) { listeners.Add(call); }
-        public void RemoveAllListeners() { listeners.Clear(); }
         public void Invoke() { foreach (UnityAction call in listeners.ToArray()) call(); }
     }
 }

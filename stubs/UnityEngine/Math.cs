@@ -9,7 +9,6 @@ namespace UnityEngine
     {
         public float x, y;
         public Vector2(float x, float y) { this.x = x; this.y = y; }
-        public static Vector2 zero { get { return new Vector2(0, 0); } }
         public float magnitude { get { return MathF.Sqrt(x * x + y * y); } }
         public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
         public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
@@ -23,15 +22,12 @@ namespace UnityEngine
     {
         public float x, y, z;
         public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-        public Vector3(float x, float y) { this.x = x; this.y = y; z = 0; }
 
         public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
         public static Vector3 one { get { return new Vector3(1, 1, 1); } }
         public static Vector3 up { get { return new Vector3(0, 1, 0); } }
         public static Vector3 down { get { return new Vector3(0, -1, 0); } }
         public static Vector3 forward { get { return new Vector3(0, 0, 1); } }
-        public static Vector3 back { get { return new Vector3(0, 0, -1); } }
-        public static Vector3 left { get { return new Vector3(-1, 0, 0); } }
         public static Vector3 right { get { return new Vector3(1, 0, 0); } }
 
         public float this[int i]
@@ -84,28 +80,6 @@ namespace UnityEngine
             return From(N.Quaternion.CreateFromYawPitchRoll(y * Mathf.Deg2Rad, x * Mathf.Deg2Rad, z * Mathf.Deg2Rad));
         }
         public static Quaternion Euler(Vector3 e) { return Euler(e.x, e.y, e.z); }
-
-        public Vector3 eulerAngles
-        {
-            get
-            {
-                // Rotation matrix R = Ry * Rx * Rz: m12 = -sin(x).
-                float m12 = 2 * (y * z - w * x);
-                float ex = MathF.Asin(Math.Clamp(-m12, -1f, 1f)), ey, ez;
-                if (MathF.Abs(m12) < 0.9999f)
-                {
-                    ey = MathF.Atan2(2 * (x * z + w * y), 1 - 2 * (x * x + y * y));
-                    ez = MathF.Atan2(2 * (x * y + w * z), 1 - 2 * (x * x + z * z));
-                }
-                else
-                {
-                    ey = MathF.Atan2(-2 * (x * z - w * y), 1 - 2 * (y * y + z * z));
-                    ez = 0;
-                }
-                return new Vector3(Wrap(ex * Mathf.Rad2Deg), Wrap(ey * Mathf.Rad2Deg), Wrap(ez * Mathf.Rad2Deg));
-            }
-        }
-        static float Wrap(float a) { return a < 0 ? a + 360 : a; }
 
         public static Quaternion operator *(Quaternion a, Quaternion b)
         {
@@ -161,24 +135,10 @@ namespace UnityEngine
     {
         public const float PI = MathF.PI;
         public const float Deg2Rad = PI / 180f;
-        public const float Rad2Deg = 180f / PI;
         public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
         public static float Clamp(float v, float min, float max) { return v < min ? min : v > max ? max : v; }
-        public static int Clamp(int v, int min, int max) { return v < min ? min : v > max ? max : v; }
         public static float Clamp01(float v) { return Clamp(v, 0f, 1f); }
         public static float Abs(float v) { return Math.Abs(v); }
-        public static int Abs(int v) { return Math.Abs(v); }
-        public static float Min(float a, float b) { return a < b ? a : b; }
-        public static int Min(int a, int b) { return a < b ? a : b; }
-        public static float Max(float a, float b) { return a > b ? a : b; }
-        public static int Max(int a, int b) { return a > b ? a : b; }
-        public static float Sqrt(float v) { return MathF.Sqrt(v); }
-        public static float Sin(float v) { return MathF.Sin(v); }
-        public static float Cos(float v) { return MathF.Cos(v); }
-        public static bool Approximately(float a, float b)
-        {
-            return Abs(b - a) < Max(1e-6f * Max(Abs(a), Abs(b)), float.Epsilon * 8);
-        }
     }
 
     public static class Random
@@ -229,19 +189,6 @@ namespace UnityEngine
         public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
         public Color(float r, float g, float b) : this(r, g, b, 1) { }
         public static Color white { get { return new Color(1, 1, 1); } }
-        public static Color black { get { return new Color(0, 0, 0); } }
-        public static Color clear { get { return new Color(0, 0, 0, 0); } }
         public static Color red { get { return new Color(1, 0, 0); } }
-        public static Color green { get { return new Color(0, 1, 0); } }
-        public static Color yellow { get { return new Color(1, 0.92156863f, 0.015686275f); } }
-        public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f); } }
-        public static bool operator ==(Color x, Color y)
-        {
-            float dr = x.r - y.r, dg = x.g - y.g, db = x.b - y.b, da = x.a - y.a;
-            return dr * dr + dg * dg + db * db + da * da < 1e-10f;
-        }
-        public static bool operator !=(Color x, Color y) { return !(x == y); }
-        public override bool Equals(object o) { return o is Color c && r == c.r && g == c.g && b == c.b && a == c.a; }
-        public override int GetHashCode() { return HashCode.Combine(r, g, b, a); }
     }
 }
