@@ -67,8 +67,10 @@ namespace UnityEngine
             return objects.Where(go => go.name == name).OrderBy(go => !go.activeInHierarchy).FirstOrDefault();
         }
 
+        // As in Unity, a UI press reaches its button during a frame, after the scene's pending Start calls.
         public static bool PressUI(GameObject ui, Vector2 point)
         {
+            Send(null);
             if (ui.GetComponents<ICanvasRaycastFilter>().Any(f => !f.IsRaycastLocationValid(point, null))) return false;
             var button = ui.GetComponent<UI.Button>();
             if (button == null || !button.enabled || !button.IsInteractable()) return false;
@@ -104,7 +106,7 @@ namespace UnityEngine
             }
         }
 
-        // Starts what has not started yet, then sends the message to every enabled script on an active scene object.
+        // Starts what has not started yet, then sends the message (if any) to every enabled script on an active scene object.
         static void Send(string message)
         {
             foreach (bool start in new[] { true, false })
@@ -117,7 +119,7 @@ namespace UnityEngine
                             mb.started = true;
                             Messages.Send(mb, "Start");
                         }
-                        else if (!start) Messages.Send(mb, message);
+                        else if (!start && message != null) Messages.Send(mb, message);
                     }
         }
 
