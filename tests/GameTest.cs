@@ -47,8 +47,9 @@ public abstract class GameTest
 
     protected static bool Press(string name, float dx = 0f, float dy = 0f)
     {
-        Vector3 p = Find(name).transform.position;
-        bool ran = Engine.PressUI(Find(name), new Vector2(p.x + dx, p.y + dy));
+        GameObject go = Find(name);
+        Vector3 p = go.transform.position;
+        bool ran = Engine.PressUI(go, new Vector2(p.x + dx, p.y + dy));
         Engine.Frame();
         return ran;
     }

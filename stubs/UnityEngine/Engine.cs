@@ -70,7 +70,7 @@ namespace UnityEngine
         // As in Unity, a UI press reaches its button during a frame, after the scene's pending Start calls.
         public static bool PressUI(GameObject ui, Vector2 point)
         {
-            Send(null);
+            StartPending();
             if (ui.GetComponents<ICanvasRaycastFilter>().Any(f => !f.IsRaycastLocationValid(point, null))) return false;
             var button = ui.GetComponent<UI.Button>();
             if (button == null || !button.enabled || !button.IsInteractable()) return false;
@@ -106,21 +106,28 @@ namespace UnityEngine
             }
         }
 
-        // Starts what has not started yet, then sends the message (if any) to every enabled script on an active scene object.
+        // The enabled scripts on active scene objects, each checked again when it is reached.
+        static IEnumerable<MonoBehaviour> Scripts()
+        {
+            return objects.Where(go => go.activeInHierarchy).ToList()
+                .SelectMany(go => go.components.OfType<MonoBehaviour>().ToList())
+                .Where(mb => !mb.destroyed && mb.enabled && mb.gameObject.activeInHierarchy);
+        }
+
+        static void StartPending()
+        {
+            foreach (MonoBehaviour mb in Scripts().Where(mb => !mb.started))
+            {
+                mb.started = true;
+                Messages.Send(mb, "Start");
+            }
+        }
+
+        // Starts what has not started yet, then sends the message to every script.
         static void Send(string message)
         {
-            foreach (bool start in new[] { true, false })
-                foreach (GameObject go in objects.Where(go => go.activeInHierarchy).ToList())
-                    foreach (MonoBehaviour mb in go.components.OfType<MonoBehaviour>().ToList())
-                    {
-                        if (mb.destroyed || !mb.enabled || !go.activeInHierarchy) continue;
-                        if (start && !mb.started)
-                        {
-                            mb.started = true;
-                            Messages.Send(mb, "Start");
-                        }
-                        else if (!start && message != null) Messages.Send(mb, message);
-                    }
+            StartPending();
+            foreach (MonoBehaviour mb in Scripts()) Messages.Send(mb, message);
         }
 
         internal static bool Step(Coroutine c)
