@@ -51,7 +51,7 @@ public class BonusItem : MonoBehaviour
 
     void BonusTake(Transform i)
     {
-        audioManager.PlaySound("bonus");
+        if (audioManager != null) audioManager.PlaySound("bonus");
         GameObject effect = (GameObject)Instantiate(bonusItemEffect,transform.position,Quaternion.identity);
         // The effect is removed after 2 seconds.
         Destroy(effect,2f);

@@ -28,7 +28,7 @@ public class FlyCarCamera : MonoBehaviour
             // Height and depth are chased at 0.21 of the gap per step and x at 0.105. Each Lerp
             // keeps the camera's other axes as its base.
             toPos = new Vector3(transform.position.x, target.transform.position.y,target.transform.position.z) + distance;
-            toPosX = new Vector3(target.transform.position.x, transform.position.y, transform.position.z) + distance;
+            toPosX = new Vector3(target.transform.position.x + distance.x, transform.position.y, transform.position.z);
 
             transform.position = Vector3.Lerp(transform.position, toPos, distanceDamp * 0.3f);
             transform.position = Vector3.Lerp(transform.position, toPosX, distanceDamp * 0.15f);

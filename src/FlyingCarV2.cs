@@ -189,8 +189,7 @@ public class FlyingCarV2 : MonoBehaviour
     {
         bonusMoney = 0;
         audioManager = AudioManager.instance;
-        // A missing AudioManager is only logged; every later PlaySound or StopSound call would
-        // then throw.
+        // A missing AudioManager is only logged, and the car then plays no sounds.
         if (audioManager == null)
         {
             Debug.Log("No AudioManager found in the scene");
@@ -413,7 +412,7 @@ public class FlyingCarV2 : MonoBehaviour
         {
             if (mainCamera.fieldOfView != 60)
             {
-                mainCamera.fieldOfView = Mathf.Lerp(mainCamera.fieldOfView, 50f, Time.deltaTime * (playerRigid.velocity.magnitude * 3.6f / maxNitro));
+                mainCamera.fieldOfView = Mathf.Lerp(mainCamera.fieldOfView, 60f, Time.deltaTime * (playerRigid.velocity.magnitude * 3.6f / maxNitro));
                 FlyCarCamera.distance = Vector3.Lerp(FlyCarCamera.distance, new Vector3(0f, 2f, 0f - 3f), Time.deltaTime * (playerRigid.velocity.magnitude * 3.6f / maxNitro) * 3);
                 FlyCarCamera.distanceDamp = 0.7f;
             }
@@ -510,8 +509,8 @@ public class FlyingCarV2 : MonoBehaviour
         currentNitro = 0;
         nitroEffect.SetActive(false);
         speedEffect.SetActive(false);
-        audioManager.StopSound("nitro");
-        audioManager.PlaySound("nitroStop");
+        if (audioManager != null) audioManager.StopSound("nitro");
+        if (audioManager != null) audioManager.PlaySound("nitroStop");
     }
 
     //Jumping logic, effects, sound, cooldown display
@@ -525,7 +524,7 @@ public class FlyingCarV2 : MonoBehaviour
         // An impulse, so the height reached depends on the Rigidbody's mass.
         playerRigid.AddForce(0, jumpForce, 0, ForceMode.Impulse);  //Adding force on y axis beaing corresponding to jumpForce variable
         jumpButton.interactable = false;
-        audioManager.PlaySound("thruster");
+        if (audioManager != null) audioManager.PlaySound("thruster");
         turnDir = Quaternion.Euler(0, 0, 0);
 
         // Jump thrusters
@@ -540,7 +539,7 @@ public class FlyingCarV2 : MonoBehaviour
     //Flipping logic, effects, sound, cooldown display, force adding, animation display immersion wise
     public void FlipLeft()
     { 
-        if (!flipLButton.IsInteractable())
+        if (!flipLButton.IsInteractable() || destroyed)
         {
             return;
         }
@@ -548,7 +547,7 @@ public class FlyingCarV2 : MonoBehaviour
         // thrusters below still play after the guard.
         if (flipCountdown <= 0)
         {
-            audioManager.PlaySound("thruster");
+            if (audioManager != null) audioManager.PlaySound("thruster");
             playerRigid.AddForce(-flipforce, 0, 0, ForceMode.Impulse);//Adding force on x axis beaing corresponding to flipforce variable, which is negative Left here
             flipCountdown = fliprecharge;
         }
@@ -568,13 +567,13 @@ public class FlyingCarV2 : MonoBehaviour
     //Flipping logic, effects, sound, cooldown display, force adding, animation display immersion wise
     public void FlipRight()
     {
-        if (!flipRButton.IsInteractable())
+        if (!flipRButton.IsInteractable() || destroyed)
         {
             return;
         }
         if (flipCountdown <= 0)
         {
-            audioManager.PlaySound("thruster");
+            if (audioManager != null) audioManager.PlaySound("thruster");
             playerRigid.AddForce(flipforce, 0, 0, ForceMode.Impulse);//Adding force on x axis beaing corresponding to flipforce variable, which is positive Right here
             flipCountdown = fliprecharge;
         }
@@ -593,8 +592,8 @@ public class FlyingCarV2 : MonoBehaviour
     //Using nitro, sound logic, assigning nitro acceleration to current nitro, effects
     public void Nitro()
     {
-        audioManager.PlaySound("nitroStart");
-        audioManager.PlaySound("nitro");
+        if (audioManager != null) audioManager.PlaySound("nitroStart");
+        if (audioManager != null) audioManager.PlaySound("nitro");
         // Each press restarts both sounds and sets, not adds to, the nitro force.
         currentNitro = nitroAcceleration;
         nitroEffect.SetActive(true);
@@ -627,7 +626,7 @@ public class FlyingCarV2 : MonoBehaviour
     private void Die()
     {
         // Play audio
-        audioManager.PlaySound("explosion");
+        if (audioManager != null) audioManager.PlaySound("explosion");
 
         //Spawn particles
         blow = Instantiate(destroyEffect, transform.position, Quaternion.identity) as GameObject;
@@ -654,7 +653,7 @@ public class FlyingCarV2 : MonoBehaviour
         // Remove smoke
         Destroy(smoke);
         // Play audio
-        audioManager.PlaySound("explosion2");
+        if (audioManager != null) audioManager.PlaySound("explosion2");
 
         blow = Instantiate(destroyEffect, transform.position, Quaternion.identity) as GameObject;
         blow.transform.parent = transform;

@@ -224,7 +224,9 @@ public class Garage : MonoBehaviour
                     }
                 }
 
-                if (hit.collider == buyButton.GetComponentInChildren<Collider>() && !EventSystem.current.IsPointerOverGameObject())
+                // The buy button stays on show through BuyShip's wait, so a ship owned by then is not
+                // bought again.
+                if (hit.collider == buyButton.GetComponentInChildren<Collider>() && !EventSystem.current.IsPointerOverGameObject() && PlayerPrefs.GetInt("ownShip" + activeShip) == 0)
                 {
                     // Price of level 0 is the purchase price; higher levels are upgrade prices.
                     if (PlayerPrefs.GetInt("money") >= vehiclesArray.vehicles[activeShip].shipLevels[0].Price)
@@ -239,7 +241,8 @@ public class Garage : MonoBehaviour
                     }
                 }
 
-                if (hit.collider == buySkinButton.GetComponentInChildren<Collider>() && !EventSystem.current.IsPointerOverGameObject())
+                // Likewise through BuySkin's wait for a skin.
+                if (hit.collider == buySkinButton.GetComponentInChildren<Collider>() && !EventSystem.current.IsPointerOverGameObject() && PlayerPrefs.GetInt("ownSkin" + activeSkin) == 0)
                 {
                     if (PlayerPrefs.GetInt("money") >= vehiclesArray.skins[activeSkin].skinPrice)
                     {

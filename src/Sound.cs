@@ -36,8 +36,9 @@ public class Sound
     public void Play()
     {
 
-        // Volume comes from the saved "sfxVolume" setting, or 1 when nothing is saved.
-        source.volume = PlayerPrefs.GetFloat("sfxVolume", 1);
+        // The sound's volume, varied like the pitch below by up to half of randomVolume either way,
+        // times the saved "sfxVolume" setting, or 1 when nothing is saved.
+        source.volume = volume * (1 + UnityEngine.Random.Range(-randomVolume / 2f, randomVolume / 2f)) * PlayerPrefs.GetFloat("sfxVolume", 1);
         // Pitch varies by up to half of randomPitch either way. With pitch 1 and randomPitch 0.1,
         // the result is 0.95 to 1.05.
         source.pitch = pitch * (1 + UnityEngine.Random.Range(-randomPitch / 2f, randomPitch / 2f));

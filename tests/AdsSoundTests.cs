@@ -47,13 +47,16 @@ public class AdsSoundTests : GameTest
         AudioManager.instance.PlaySound("click");
         Assert.Contains("sound: click", Printed());
         Assert.True(click.isPlaying);
-        Assert.Equal(1f, click.volume);
+        Assert.InRange(click.volume, 0.95f, 1.05f); // no saved setting: 1, varied by up to 5%
         AudioManager.instance.StopSound("click");
         Assert.False(click.isPlaying);
 
         PlayerPrefs.SetFloat("sfxVolume", 0.3f);
-        float[] pitches = Enumerable.Range(0, 200).Select(i => { AudioManager.instance.PlaySound("click"); return click.pitch; }).ToArray();
-        Assert.Equal(0.3f, click.volume);
+        AudioManager.instance.sounds[0].volume = 0.5f;
+        float[] volumes = new float[200];
+        float[] pitches = Enumerable.Range(0, 200).Select(i => { AudioManager.instance.PlaySound("click"); volumes[i] = click.volume; return click.pitch; }).ToArray();
+        Assert.InRange(volumes.Min(), 0.1424f, 0.144f); // 0.5 of 0.3, varied by up to 5% either way
+        Assert.InRange(volumes.Max(), 0.156f, 0.1576f);
         Assert.InRange(pitches.Min(), 0.9499f, 0.96f);
         Assert.InRange(pitches.Max(), 1.04f, 1.0501f);
 

@@ -51,14 +51,15 @@ public class GarageTests : GameTest
     [Fact]
     public void J2_BuyShip()
     {
-        Garage(1500);
+        Garage(2500);
         Click("rightButton");
         Wait(2f);
         Assert.Equal("$1000", Text("vehiclePriceText"));
         Assert.False(Active("selectButton"));
         Click("buyButton");
-        Assert.Contains("sound: buy", Printed());
-        Assert.Equal(500, Money());
+        Click("buyButton"); // still on show during the purchase: not bought twice
+        Assert.Equal(1, Count("sound: buy"));
+        Assert.Equal(1500, Money());
         Assert.Equal(1, PlayerPrefs.GetInt("ownShip1"));
         Assert.Equal(1, PlayerPrefs.GetInt("selectedShip"));
         Wait(0.8f);
@@ -79,6 +80,7 @@ public class GarageTests : GameTest
         Assert.False(Active("selectSkinButton"));
         Assert.Equal("buttonOn", Find("skinButton2").transform.FindChild("frame").GetComponent<Renderer>().material.name);
 
+        Click("buySkinButton");
         Click("buySkinButton");
         Assert.Equal(700, Money());
         Assert.Equal(1, PlayerPrefs.GetInt("ownSkin1"));

@@ -201,6 +201,15 @@ public class LevelTests : GameTest
     }
 
     [Fact]
+    public void NoAudioManager_BonusAndCrashStillCount()
+    {
+        Load("Level1");
+        AudioManager.instance = null; // a level without one
+        Until(() => Active("gameOverUI"));
+        Assert.Equal("$25", Text("bonusMoneyEarnedText"));
+    }
+
+    [Fact]
     public void Record_NotBeatenPaysSingle_BeatenPaysDouble()
     {
         PlayerPrefs.SetFloat(Record, 10f);
