@@ -52,7 +52,7 @@ public class BonusItem : MonoBehaviour
     void BonusTake(Transform i)
     {
         if (audioManager != null) audioManager.PlaySound("bonus");
-        GameObject effect = (GameObject)Instantiate(bonusItemEffect,transform.position,Quaternion.identity);
+        GameObject effect = Instantiate(bonusItemEffect,transform.position,Quaternion.identity);
         // The effect is removed after 2 seconds.
         Destroy(effect,2f);
         // Each pickup adds 25 to the shared static total.

@@ -131,7 +131,7 @@ public class FlyingCarV2 : MonoBehaviour
 
         // Spawned at the root's pose and parented to it, so the model follows the physics body.
         // Later, impact effects and the light projector ride on it and are destroyed with it.
-        instantiatedVehicle = Instantiate(currentVehicleModel, transform.position, transform.rotation) as GameObject;
+        instantiatedVehicle = Instantiate(currentVehicleModel, transform.position, transform.rotation);
         instantiatedVehicle.transform.SetParent(transform);
 
         LightProjector.transform.SetParent(instantiatedVehicle.transform);
@@ -404,7 +404,7 @@ public class FlyingCarV2 : MonoBehaviour
                 // The blend rate scales with speed relative to maxNitro, e.g. at exactly maxNitro
                 // it is 3 times the step per update.
                 mainCamera.fieldOfView = Mathf.Lerp(mainCamera.fieldOfView, 110f, Time.deltaTime * (playerRigid.velocity.magnitude * 3.6f / maxNitro) * 3);
-                FlyCarCamera.distance = Vector3.Lerp(FlyCarCamera.distance, new Vector3(0f, 2f, 0f - 0.01f), Time.deltaTime * (playerRigid.velocity.magnitude * 3.6f / maxNitro) * 3);
+                FlyCarCamera.distance = Vector3.Lerp(FlyCarCamera.distance, new Vector3(0f, 2f, -0.01f), Time.deltaTime * (playerRigid.velocity.magnitude * 3.6f / maxNitro) * 3);
                 FlyCarCamera.distanceDamp = 1f;
             }
         }
@@ -413,7 +413,7 @@ public class FlyingCarV2 : MonoBehaviour
             if (mainCamera.fieldOfView != 60)
             {
                 mainCamera.fieldOfView = Mathf.Lerp(mainCamera.fieldOfView, 60f, Time.deltaTime * (playerRigid.velocity.magnitude * 3.6f / maxNitro));
-                FlyCarCamera.distance = Vector3.Lerp(FlyCarCamera.distance, new Vector3(0f, 2f, 0f - 3f), Time.deltaTime * (playerRigid.velocity.magnitude * 3.6f / maxNitro) * 3);
+                FlyCarCamera.distance = Vector3.Lerp(FlyCarCamera.distance, new Vector3(0f, 2f, -3f), Time.deltaTime * (playerRigid.velocity.magnitude * 3.6f / maxNitro) * 3);
                 FlyCarCamera.distanceDamp = 0.7f;
             }
         }
@@ -609,7 +609,7 @@ public class FlyingCarV2 : MonoBehaviour
         ContactPoint contact = collision.contacts[0];
         Quaternion rotation = Quaternion.FromToRotation(Vector3.up, contact.normal);
         Vector3 position = contact.point;
-        impact = Instantiate(impactEffect, position, rotation) as GameObject;
+        impact = Instantiate(impactEffect, position, rotation);
         impact.transform.SetParent(instantiatedVehicle.transform);
         Destroy(impact, 2.0f);
     }
@@ -629,10 +629,10 @@ public class FlyingCarV2 : MonoBehaviour
         if (audioManager != null) audioManager.PlaySound("explosion");
 
         //Spawn particles
-        blow = Instantiate(destroyEffect, transform.position, Quaternion.identity) as GameObject;
+        blow = Instantiate(destroyEffect, transform.position, Quaternion.identity);
         blow.transform.parent = transform;
         Destroy(blow, 3.0f);
-        smoke = Instantiate(fireEffect, transform.position, Quaternion.identity) as GameObject;
+        smoke = Instantiate(fireEffect, transform.position, Quaternion.identity);
         smoke.transform.parent = transform;
 
         // Die
@@ -655,7 +655,7 @@ public class FlyingCarV2 : MonoBehaviour
         // Play audio
         if (audioManager != null) audioManager.PlaySound("explosion2");
 
-        blow = Instantiate(destroyEffect, transform.position, Quaternion.identity) as GameObject;
+        blow = Instantiate(destroyEffect, transform.position, Quaternion.identity);
         blow.transform.parent = transform;
         // Destroy car model
         Destroy(instantiatedVehicle);

@@ -265,7 +265,7 @@ public class Garage : MonoBehaviour
     /// </summary>
     private void Instantiate()
     {
-        instantiatedVehicle = Instantiate(currentVehicleModel, spawnPosition.transform.position, spawnPosition.transform.rotation) as GameObject;
+        instantiatedVehicle = Instantiate(currentVehicleModel, spawnPosition.transform.position, spawnPosition.transform.rotation);
         // Parenting to spawnPosition makes the model spin with the rotation applied in Update.
         instantiatedVehicle.transform.SetParent(spawnPosition.transform);
 
@@ -623,7 +623,7 @@ public class Garage : MonoBehaviour
         garageModels.GetComponent<Animator>().SetTrigger("idle");
         garageModels.GetComponent<Animator>().SetTrigger("buyship");
 
-        GameObject effect = Instantiate(buyEffect, spawnPosition.transform) as GameObject;
+        GameObject effect = Instantiate(buyEffect, spawnPosition.transform);
 
         Destroy(effect, 3f);
 
@@ -810,7 +810,7 @@ public class Garage : MonoBehaviour
         {
             GetComponent<AudioManager>().PlaySound("buy");
 
-            GameObject effect = Instantiate(buyEffect, spawnPosition.transform) as GameObject;
+            GameObject effect = Instantiate(buyEffect, spawnPosition.transform);
 
             Destroy(effect, 3f);
 
