@@ -49,7 +49,7 @@ public class BonusItem : MonoBehaviour
 
     }
 
-    void BonusTake(Transform i)
+    void BonusTake(Transform player)
     {
         if (audioManager != null) audioManager.PlaySound("bonus");
         GameObject effect = Instantiate(bonusItemEffect,transform.position,Quaternion.identity);

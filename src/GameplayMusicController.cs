@@ -58,20 +58,19 @@ public class GameplayMusicController : MonoBehaviour
 
     IEnumerator FadeToGame()
     {
-        float tt = 1f;
+        float timeLeft = 1f;
 
-        // tt runs from 1 to 0 over about a second, and the curve maps it linearly onto
+        // timeLeft runs from 1 to 0 over about a second, and the curve maps it linearly onto
         // musicVolume. Coroutines resume after Update, so this overrides the per-frame volume set
         // there.
-        while (tt > 0)
+        while (timeLeft > 0)
         {
-            tt -= Time.deltaTime;
+            timeLeft -= Time.deltaTime;
             var keys = new Keyframe[2];
             keys[0] = new Keyframe(0, 0);
             keys[1] = new Keyframe(1, PlayerPrefs.GetFloat("musicVolume", 0.5f));
             curve = new AnimationCurve(keys);
-            float c = curve.Evaluate(tt);
-            track.volume = c;
+            track.volume = curve.Evaluate(timeLeft);
             yield return 0;
         }
         track.Stop();

@@ -340,11 +340,11 @@ public class Garage : MonoBehaviour
     /// Stores the three skin indices and shows the skin buttons only when the current ship is
     /// owned.
     /// </summary>
-    private void UpdateSkinButtons(int a1, int a2, int a3)
+    private void UpdateSkinButtons(int skin1, int skin2, int skin3)
     {
-        sk1 = a1;
-        sk2 = a2;
-        sk3 = a3;
+        sk1 = skin1;
+        sk2 = skin2;
+        sk3 = skin3;
 
         if (PlayerPrefs.GetInt("ownShip" + activeShip) != 1)
         {
