@@ -3,7 +3,7 @@ using GoogleMobileAds.Api;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Ads (J14) and named sounds (J15).</summary>
+/// <summary>Ads and named sounds.</summary>
 public class AdsSoundTests : GameTest
 {
     static void Shown(string scene, bool menu, bool garage, bool inGame)
@@ -16,7 +16,7 @@ public class AdsSoundTests : GameTest
     }
 
     [Fact]
-    public void J14_BannerPerScene()
+    public void BannerPerScene()
     {
         Shown("MainMenu", true, false, false);
         Shown("Garage", false, true, false);
@@ -26,7 +26,7 @@ public class AdsSoundTests : GameTest
     }
 
     [Fact]
-    public void J14_FailedLoadRetries_ClosedAdReloads()
+    public void FailedLoadRetries_ClosedAdReloads()
     {
         BannerView.failNextLoad = true;
         Load("MainMenu");
@@ -39,7 +39,7 @@ public class AdsSoundTests : GameTest
     }
 
     [Fact]
-    public void J15_PlayStopSounds()
+    public void PlayStopSounds()
     {
         Load("MainMenu");
         Wait(0.1f);

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>The Garage (J1-J7): 3D arrows and buy buttons are clicked, UI buttons pressed.</summary>
+/// <summary>The Garage: 3D arrows and buy buttons are clicked, UI buttons pressed.</summary>
 public class GarageTests : GameTest
 {
     static string Mat(string name) { return Find(name).GetComponent<Renderer>().material.name; }
@@ -16,7 +16,7 @@ public class GarageTests : GameTest
     }
 
     [Fact]
-    public void J1_BrowseShips()
+    public void BrowseShips()
     {
         Garage(0);
         Assert.Equal("Falcon", Text("shipNameText"));
@@ -49,7 +49,7 @@ public class GarageTests : GameTest
     }
 
     [Fact]
-    public void J2_BuyShip()
+    public void BuyShip()
     {
         Garage(2500);
         Click("rightButton");
@@ -70,7 +70,7 @@ public class GarageTests : GameTest
     }
 
     [Fact]
-    public void J3_Skins()
+    public void Skins()
     {
         Garage(1000);
         Click("skinButton2");
@@ -100,7 +100,7 @@ public class GarageTests : GameTest
     }
 
     [Fact]
-    public void J4_SelectShip()
+    public void SelectShip()
     {
         PlayerPrefs.SetInt("ownShip1", 1);
         Garage(0);
@@ -116,7 +116,7 @@ public class GarageTests : GameTest
     }
 
     [Fact]
-    public void J5_Upgrade()
+    public void Upgrade()
     {
         Garage(1600);
         Assert.Equal("upgrade 2/3", Text("upgradeText"));
@@ -134,7 +134,7 @@ public class GarageTests : GameTest
     }
 
     [Fact]
-    public void J6_Stats()
+    public void Stats()
     {
         PlayerPrefs.SetInt("0lvl", 1);
         Garage(0);
@@ -148,7 +148,7 @@ public class GarageTests : GameTest
     }
 
     [Fact]
-    public void J7_MenuPlayMoney()
+    public void MenuPlayMoney()
     {
         Garage(0);
         Key("m");

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// The levels (J8-J13, J16): driving, controls, the way, the crash and game over, its buttons, the music and fades.
+/// The levels: driving, controls, the way, the crash and game over, its buttons, the music and fades.
 /// </summary>
 public class LevelTests : GameTest
 {
@@ -54,7 +54,7 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void J8_SavedShipDrives()
+    public void SavedShipDrives()
     {
         SaveShip2();
         Load("Level1");
@@ -70,7 +70,7 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void J9_Controls()
+    public void Controls()
     {
         Load("Level1");
         Wait(0.5f);
@@ -150,7 +150,7 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void J10_WaySpawnsAheadDebrisGoes()
+    public void WaySpawnsAheadDebrisGoes()
     {
         Load("Level1");
         Wait(4);
@@ -173,7 +173,7 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void J11_CrashGameOver()
+    public void CrashGameOver()
     {
         PlayerPrefs.SetInt("money", 100);
         Load("Level1");
@@ -250,7 +250,7 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void J12_GameOverButtons_PauseAndMusicKept()
+    public void GameOverButtons_PauseAndMusicKept()
     {
         PlayerPrefs.SetFloat("musicVolume", 0.8f);
         Load("Level1");
@@ -286,7 +286,7 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void J13_FadeOutOfLevel()
+    public void FadeOutOfLevel()
     {
         Load("Level1");
         Wait(0.5f);
@@ -303,7 +303,7 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void Slips_NoBonusCarriedOver_MoneyAsShown()
+    public void NoBonusCarriedOver_MoneyAsShown()
     {
         Load("Level1");
         NitroCrash();
@@ -319,7 +319,7 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void J16_PressCountsInsideCircle()
+    public void PressCountsInsideCircle()
     {
         Load("Level1");
         Wait(0.5f);
